@@ -1,4 +1,5 @@
 using UnityEngine;
+using vexillum;
 
 /// <summary>
 /// Shows one image at a time and loads each one on demand. The image that has just been hidden is

@@ -1,0 +1,6 @@
+/// <summary>
+/// A clickable button; its clicks come through onMouseClick.
+/// </summary>
+public class Button : MouseResponder
+{
+}
