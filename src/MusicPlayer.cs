@@ -207,14 +207,14 @@ public class MusicPlayer : vexillum.MonoBehaviourEx
   }
   
   /// <summary>
-  /// Only the neighbours are reset to white, so moving one step at a time is enough. The index + 1
-  /// wraps to 0 only after the current track is reset to white.
+  /// Only the neighbours are reset to white, so moving one step at a time is enough. The one before
+  /// the first track is the last, so the wrap from the last track to the first resets it too.
   /// </summary>
   private void ChooseTrack()
   {
-    if (index > 0)
+    if (tracksLength > 1)
     {
-      m_tracksList[index - 1].GetComponent<MeshRenderer>().material.color = new Color32(255, 255, 255, 255);
+      m_tracksList[(index + tracksLength - 1) % tracksLength].GetComponent<MeshRenderer>().material.color = new Color32(255, 255, 255, 255);
     }
     if (index < tracksLength - 1)
     {

@@ -25,6 +25,7 @@ static class Play
         Directory.CreateDirectory(SaveDir);
         Environment.SetEnvironmentVariable("HOME", Home);
         File.WriteAllLines(Path.Combine(SaveDir, Profiles.FILE_NAME), profile);
+        File.Delete(AppIni);
         Restart(name);
     }
 
@@ -47,15 +48,23 @@ static class Play
     }
 
     /// <summary>
-    /// The line that show prints for the object at that path; null when it is not shown.
+    /// The line that show prints for the object at that path, as the player finds it: in the
+    /// screen made last, the first of that name; null when it is not shown.
     /// </summary>
     public static string Line(string path)
     {
+        string found = null;
+        bool inRoot = false;
         foreach (string line in Game.Show().Split('\n'))
         {
-            if (line.StartsWith(path + " ")) return line;
+            if (!line.Split(' ')[0].Contains("/")) inRoot = false;
+            if (line.StartsWith(path + " ") && !inRoot)
+            {
+                found = line;
+                inRoot = true;
+            }
         }
-        return null;
+        return found;
     }
 
     public static StringTable Saved()
