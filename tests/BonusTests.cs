@@ -28,10 +28,10 @@ public class BonusTests
         Assert.Equal("2", Registry.GetValue(@"HKEY_CURRENT_USER\Control Panel\Desktop", "WallpaperStyle", null));
         Assert.Contains("The wallpaper has been set.", Play.Line("message_dialog/text"));
 
-        Play.Run("click btnMusic", "click btnNext", "click btnNext", "click btnPlay", "wait 0.5");
+        Play.Run("click btnMusic", "click btnNext", "click btnNext", "click btnPlay", "wait 2.9");
         Assert.Contains("audio=track_3 playing", Play.Line("music"));
-        Assert.Contains("width=", Play.Line("bonus/musicPlayer/slider/fill"));
-        Play.Run("wait 0.6");
+        Assert.Contains("width=41", Play.Line("bonus/musicPlayer/slider/fill"));
+        Play.Run("wait 0.2");
         Assert.Contains("audio=track_1 playing", Play.Line("music"));
         Assert.Contains("color=RGBA(1, 0.47, 0, 1)", Play.Line("bonus/musicPlayer/track_name_1"));
         Assert.Contains("color=RGBA(1, 1, 1, 1)", Play.Line("bonus/musicPlayer/track_name_3"));
