@@ -68,7 +68,7 @@ namespace UnityEngine
         public static Action<string> sceneLoader;
 
         public static string dataPath { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"); } }
-        public static bool isEditor { get { return false; } }
+        public static bool isEditor;
 
         public static string persistentDataPath
         {
