@@ -52,10 +52,14 @@ public static class Localization
         }
         string[] lines = asset.text.Replace("\r", string.Empty).Split('\n');
         int column = Array.IndexOf(lines[0].Split('\t'), s_language);
+        if (column <= 0)
+        {
+            return strings;
+        }
         for (int i = 1; i < lines.Length; i++)
         {
             string[] cells = lines[i].Split('\t');
-            if (column > 0 && cells.Length > column)
+            if (cells.Length > column)
             {
                 strings[cells[0]] = cells[column].Replace("\\n", "\n");
             }

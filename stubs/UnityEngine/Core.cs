@@ -130,7 +130,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy
         {
@@ -342,8 +341,8 @@ namespace UnityEngine
         static List<Behaviour> Live()
         {
             List<Behaviour> list = new List<Behaviour>();
-            foreach (GameObject go in GameObject.s_all.ToArray())
-                if (go.transform.parent == null) list.AddRange(go.ActiveBehaviours());
+            foreach (GameObject root in Roots())
+                list.AddRange(root.ActiveBehaviours());
             return list;
         }
 
@@ -352,7 +351,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             List<Behaviour> live = Live();
             foreach (Behaviour b in live)
             {
