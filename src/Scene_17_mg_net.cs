@@ -717,7 +717,7 @@ public class Scene_17_mg_net : MinigameScene
                 m_layerGreenLampOn.RunAction(Actions.Repeat.Create(Actions.Sequence.Create(Actions.FadeIn.Create(0.5f), Actions.FadeOut.Create(0.5f)), 3));
                 m_layerRedLampOn.RunAction(Actions.Repeat.Create(Actions.Sequence.Create(Actions.FadeIn.Create(0.5f), Actions.FadeOut.Create(0.5f)), 3));
                 // Waits for the three 1 second flashes to run before completing the scene.
-                AddTimer(1.5f, (timer2)=>
+                AddTimer(3f, (timer2)=>
                 {
                     OnComplete();
                 });
@@ -729,7 +729,9 @@ public class Scene_17_mg_net : MinigameScene
     /// Generates the zones to place the items and the runner sprites of items and webs.
     /// </summary>
     void GenerateObjects(){
-        for (int i = 0; i < OBJ_COUNT; i++) {
+        // Makes only what is not made yet: when the lamps go in during the visit that laid out the
+        // preview, StartGame reuses the preview's set, and the reset below parks it.
+        for (int i = m_cells.Count; i < OBJ_COUNT; i++) {
             GameObject obj_zone = new GameObject("zone_" + i);
             obj_zone.transform.parent = m_containerZone.transform;
             ActiveZone obj_zone_activezone = obj_zone.AddComponent<ActiveZone>();
@@ -752,7 +754,7 @@ public class Scene_17_mg_net : MinigameScene
             }
         }
 
-        for (int i = 0; i < WEB_COUNT; i++) {
+        for (int i = m_webs.Count; i < WEB_COUNT; i++) {
 
             Sprite obj_sprite = (Sprite)m_layerBeam.Clone() as Sprite;
             obj_sprite.name = "web_" + i;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class NetTests
@@ -23,6 +24,8 @@ public class NetTests
     public void TheLampsGoInAndThreeSolvedRoundsCompleteTheScene()
     {
         InsertLamps();
+        // The lamps went in during the visit that laid out the preview: its set is the one in play.
+        Assert.Equal(19, Regex.Matches(Game.Show(), "/web_").Count);
         Assert.Contains("hidden", Play.Line("17_mg_net/returnPortal"));
         Assert.Contains("visible", Play.Line("17_mg_net/zoneBack1"));
         Assert.Contains("visible", Play.Line("17_mg_net/containerBeam/web_0"));
@@ -39,7 +42,7 @@ public class NetTests
         Solve(10);
         Play.Run("wait 2.1");
         Assert.NotNull(Play.Line("17_mg_net"));
-        Play.Run("wait 1.6");
+        Play.Run("wait 3.1");
         Assert.Null(Play.Line("17_mg_net"));
         Assert.NotNull(Play.Line("17_zoom_machine"));
         Assert.Equal("1", Play.Saved()["state.17_mg_net_complete"]);
