@@ -191,9 +191,11 @@ public class MusicPlayer : vexillum.MonoBehaviourEx
     m_currentTrack = null;
     m_isPlaying = false;
 
-    // This detaches the repeating tick so it stops driving the old fill line. The check in the
-    // tick guards against the null track as well.
+    // This detaches and removes the repeating tick so it stops driving the old fill line, and no
+    // timer is left behind for each track played. The check in the tick guards against the null
+    // track as well.
     m_timer.onFire = null;
+    Destroy(m_timer);
     
     GameObject fillingLine = m_slider.GetChild("fill");
     if (fillingLine != null)
