@@ -174,7 +174,11 @@ public class BonusGameplayScreen : Screen
         m_musicPlayer.gameObject.SetActive(true);
         m_btnSet1.Hide();
         m_btnCopy.Hide();
-        m_btnPlay.Show();
+        // A track that is still playing keeps its pause button, and play stays hidden.
+        if (!m_btnPause.visible)
+        {
+          m_btnPlay.Show();
+        }
         break;
     }
 
@@ -440,11 +444,9 @@ public class BonusGameplayScreen : Screen
     //set wallpaper
     Registry.SetValue(@"HKEY_CURRENT_USER\Control Panel\Desktop", "WallpaperStyle", "2", RegistryValueKind.String);
     Registry.SetValue(@"HKEY_CURRENT_USER\Control Panel\Desktop", "TileWallpaper", "0", RegistryValueKind.String);
-    // SPIF_UPDATEINIFILE stores the wallpaper in the user profile so it persists. The return value
-    // is ignored.
-    SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, filename, SPIF_UPDATEINIFILE);
-
-    return true;
+    // SPIF_UPDATEINIFILE stores the wallpaper in the user profile so it persists. A zero return
+    // value means the wallpaper was not set.
+    return SystemParametersInfo(SPI_SETDESKWALLPAPER, 0, filename, SPIF_UPDATEINIFILE) != 0;
   }
 
 }
