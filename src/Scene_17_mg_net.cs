@@ -374,13 +374,13 @@ public class Scene_17_mg_net : MinigameScene
             // restores the diary chapter and the key zone.
             if (!task.complete)
             {
-            ShowPostCard("chapter_04", new Action(() =>
+            ShowPostCard("chapter_04", () =>
             {
                 FlyToDiary(m_layerPageDiary, "chapter_04", () =>
                 {
                     m_zoneFindMouseKey.Show();
                 });
-            }));}
+            });}
             else
             {
                 m_layerPageDiary.Hide();
@@ -741,7 +741,7 @@ public class Scene_17_mg_net : MinigameScene
             SCell cell = obj_zone.AddComponent<SCell>();
             m_cells.Add(cell);
 
-            Sprite obj_sprite = (Sprite)m_layerRunner.Clone() as Sprite;
+            Sprite obj_sprite = m_layerRunner.Clone();
             obj_sprite.name = "item_" + i;
             obj_sprite.transform.parent = m_containerRunner.transform;
             SItem item = obj_sprite.gameObject.AddComponent<SItem>();
@@ -756,7 +756,7 @@ public class Scene_17_mg_net : MinigameScene
 
         for (int i = m_webs.Count; i < WEB_COUNT; i++) {
 
-            Sprite obj_sprite = (Sprite)m_layerBeam.Clone() as Sprite;
+            Sprite obj_sprite = m_layerBeam.Clone();
             obj_sprite.name = "web_" + i;
             obj_sprite.transform.parent = m_containerBeam.transform;
             Spring web = obj_sprite.gameObject.AddComponent<Spring>();
