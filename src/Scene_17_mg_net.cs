@@ -126,7 +126,7 @@ public class Scene_17_mg_net : MinigameScene
 
     private List<Vector2> m_movingPos = new List<Vector2>();
 
-    private int CURRENT_COUNT;
+    private int m_currentCount;
 
     #endregion
     #region Methods
@@ -592,11 +592,11 @@ public class Scene_17_mg_net : MinigameScene
     bool CheckWinPos(){
         bool res = true;
 
-        // The win check walks only the CURRENT_COUNT cells used this round. Every used cell needs
+        // The win check walks only the m_currentCount cells used this round. Every used cell needs
         // an item, the same number of links, and each linked cell must hold one of that item's
         // linked items. Placing item 3 of the star round on cell 5 fails, since cell 5 has four
         // links and item 3 has three.
-        for (int i = 0; i < CURRENT_COUNT; i++) {
+        for (int i = 0; i < m_currentCount; i++) {
             if(m_cells[i].currentItem == null)
                 return false;
             else if(m_cells[i].closeinCells.Count!=m_cells[i].currentItem.closeinItems.Count)
@@ -821,13 +821,13 @@ public class Scene_17_mg_net : MinigameScene
     /// <param name="withMoving">If set to <c>true</c> with moving.</param>
     void InitNeededObjects(List<Sprite> animPrototype, Dictionary<int, List<int>> links, List<Vector2> startPos, bool withMoving){
 
-        // The round's size comes from its runner list, and startPos and the first CURRENT_COUNT
+        // The round's size comes from its runner list, and startPos and the first m_currentCount
         // entries of links must be at least that long. The link lists hold 9 or 10 entries against
         // OBJ_COUNT 15, so unused cells and items remain at DEFAULT_POS.
-        CURRENT_COUNT = animPrototype.Count;
+        m_currentCount = animPrototype.Count;
         int movingPosIndex = 0;
 
-        for (int i = 0; i < CURRENT_COUNT; i++) {
+        for (int i = 0; i < m_currentCount; i++) {
             Vector3 itemPos = animPrototype[i].transform.position;
             itemPos.z = 0;
             m_cells[i].transform.localPosition = itemPos;
@@ -846,11 +846,11 @@ public class Scene_17_mg_net : MinigameScene
             }
         }
         // Webs are joined only after the fly-in time, MOVING_TIME, or right away when nothing
-        // moves. CURRENT_COUNT is read when the timer fires, not when it is set.
+        // moves. m_currentCount is read when the timer fires, not when it is set.
         AddTimer(withMoving?MOVING_TIME:0.0f, (t) =>{
             List<KeyValuePair<int, int>> pairList = new List<KeyValuePair<int, int>>();
             int currentWeb = 0;
-            for (int i = 0; i < CURRENT_COUNT; i++) {
+            for (int i = 0; i < m_currentCount; i++) {
                 for (int j = 0; j < links[i].Count; j++) {
                     int item_j = links[i][j];
                     // Each link is listed from both ends, so both orderings of a pair are recorded
