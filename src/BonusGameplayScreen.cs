@@ -120,14 +120,14 @@ public class BonusGameplayScreen : Screen
     m_btnCopy.onMouseClick += OnSaveClick;
 
     // Play and pause swap visibility so only one of them is shown at a time.
-    m_btnPlay.onMouseClick += (MouseResponder) => 
+    m_btnPlay.onMouseClick += (responder) =>
     {
       m_musicPlayer.PlayTrack();
       m_btnPlay.Hide();
       m_btnPause.Show();
     };
 
-    m_btnPause.onMouseClick += (MouseResponder) => 
+    m_btnPause.onMouseClick += (responder) =>
     {
       m_musicPlayer.StopTrack();
       m_btnPause.Hide();
