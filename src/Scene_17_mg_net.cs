@@ -134,7 +134,6 @@ public class Scene_17_mg_net : MinigameScene
     public override void Awake()
     {
         base.Awake();
- // The back zones and m_returnLocationID point at the same location.
  m_returnLocationID = "17_zoom_machine";
 
         m_zoneApplyLamps.Hide();
@@ -157,12 +156,12 @@ public class Scene_17_mg_net : MinigameScene
  m_zoneBack1.cursor = Cursor.Type.MoveDown;
  m_zoneBack1.onMouseClick += click =>
  {
- App.LoadLevel("17_zoom_machine");
+ App.LoadLevel(m_returnLocationID);
  };
  m_zoneBack2.cursor = Cursor.Type.MoveDown;
  m_zoneBack2.onMouseClick += click =>
  {
- App.LoadLevel("17_zoom_machine");
+ App.LoadLevel(m_returnLocationID);
  };
       
         m_zoneBack1.Hide();
