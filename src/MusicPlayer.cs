@@ -106,7 +106,7 @@ public class MusicPlayer : vexillum.MonoBehaviourEx
       renderer.castShadows = true;
       renderer.receiveShadows = true;
       renderer.material = textMesh.font.material;
-      renderer.material.color = new Color32(255, 255, 255, 255);
+      renderer.material.color = Color.white;
 
       m_tracksList.Add(gameObject);
     }
@@ -216,11 +216,11 @@ public class MusicPlayer : vexillum.MonoBehaviourEx
   {
     if (tracksLength > 1)
     {
-      m_tracksList[(index + tracksLength - 1) % tracksLength].GetComponent<MeshRenderer>().material.color = new Color32(255, 255, 255, 255);
+      m_tracksList[(index + tracksLength - 1) % tracksLength].GetComponent<MeshRenderer>().material.color = Color.white;
     }
     if (index < tracksLength - 1)
     {
-      m_tracksList[index + 1].GetComponent<MeshRenderer>().material.color = new Color32(255, 255, 255, 255);
+      m_tracksList[index + 1].GetComponent<MeshRenderer>().material.color = Color.white;
     }
     m_tracksList[index].GetComponent<MeshRenderer>().material.color = new Color32(254, 120, 0, 255);
   }
