@@ -48,13 +48,13 @@ public class LanguageOptionsScreen : Screen
 
         // Language codes are 1-5, 8 and 9, not consecutive; any other stored value shows English
         // as checked.
-        if (Profiles.current.options.language == 1) { m_langEn.Value = true; }
-        else if (Profiles.current.options.language == 2) { m_langDe.Value = true; }
-        else if (Profiles.current.options.language == 3) { m_langEs.Value = true; }
-        else if (Profiles.current.options.language == 4) { m_langFr.Value = true; }
-        else if (Profiles.current.options.language == 5) { m_langIt.Value = true; }
-        else if (Profiles.current.options.language == 8) { m_langNl.Value = true; }
-        else if (Profiles.current.options.language == 9) { m_langPt.Value = true; }
+        if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.En) { m_langEn.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.De) { m_langDe.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.Es) { m_langEs.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.Fr) { m_langFr.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.It) { m_langIt.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.Nl) { m_langNl.Value = true; }
+        else if (Profiles.current.options.language == (int)ProfileOptions.LanguageList.Pt) { m_langPt.Value = true; }
         else { m_langEn.Value = true; }
 
         m_langEn.onChange += a =>
@@ -69,7 +69,7 @@ public class LanguageOptionsScreen : Screen
             // The language checkboxes write both the ini key and the profile code; the two must
             // stay paired, e.g. NL with 8.
             ini["language"] = "EN";
-            Profiles.current.options.language = 1;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.En;
 
         };
         m_langDe.onChange += a =>
@@ -82,7 +82,7 @@ public class LanguageOptionsScreen : Screen
             m_langNl.Value = false == m_langDe.Value;
             m_langPt.Value = false == m_langDe.Value;
             ini["language"] = "DE";
-            Profiles.current.options.language = 2;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.De;
 
         };
         m_langEs.onChange += a =>
@@ -95,7 +95,7 @@ public class LanguageOptionsScreen : Screen
             m_langNl.Value = false == m_langEs.Value;
             m_langPt.Value = false == m_langEs.Value;
             ini["language"] = "ES";
-            Profiles.current.options.language = 3;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.Es;
 
         };
         m_langFr.onChange += a =>
@@ -108,7 +108,7 @@ public class LanguageOptionsScreen : Screen
             m_langNl.Value = false == m_langFr.Value;
             m_langPt.Value = false == m_langFr.Value;
             ini["language"] = "FR";
-            Profiles.current.options.language = 4;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.Fr;
 
         };
         m_langIt.onChange += a =>
@@ -121,7 +121,7 @@ public class LanguageOptionsScreen : Screen
             m_langNl.Value = false == m_langIt.Value;
             m_langPt.Value = false == m_langIt.Value;
             ini["language"] = "IT";
-            Profiles.current.options.language = 5;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.It;
 
         };
         m_langNl.onChange += a =>
@@ -134,7 +134,7 @@ public class LanguageOptionsScreen : Screen
             m_langIt.Value = false == m_langNl.Value;
             m_langPt.Value = false == m_langNl.Value;
             ini["language"] = "NL";
-            Profiles.current.options.language = 8;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.Nl;
 
         };
         m_langPt.onChange += a =>
@@ -147,7 +147,7 @@ public class LanguageOptionsScreen : Screen
             m_langIt.Value = false == m_langPt.Value;
             m_langNl.Value = false == m_langPt.Value;
             ini["language"] = "PT";
-            Profiles.current.options.language = 9;
+            Profiles.current.options.language = (int)ProfileOptions.LanguageList.Pt;
 
         };
     }
