@@ -88,27 +88,27 @@ public class MusicPlayer : vexillum.MonoBehaviourEx
     // indexes both lists, so their counts must match.
     for (int i = 0; i < Resources.LoadAll("music").Length; i++)
     {
-      int q = i + 1;
-      GameObject gameObject = new GameObject("track_name_" + q);
-      gameObject.transform.parent = this.transform;
-      gameObject.transform.localPosition = new Vector3(70, -i * offset, -1);
-      gameObject.transform.localEulerAngles = Vector3.zero;
+      int trackNumber = i + 1;
+      GameObject trackLabel = new GameObject("track_name_" + trackNumber);
+      trackLabel.transform.parent = this.transform;
+      trackLabel.transform.localPosition = new Vector3(70, -i * offset, -1);
+      trackLabel.transform.localEulerAngles = Vector3.zero;
 
-      TextMesh textMesh = gameObject.AddComponent<TextMesh>();
-      textMesh.text = Localization.GetString("track_name", "common") + " " + q;
+      TextMesh textMesh = trackLabel.AddComponent<TextMesh>();
+      textMesh.text = Localization.GetString("track_name", "common") + " " + trackNumber;
       textMesh.font = Resources.Load("gui/font/nrkis") as Font;
       textMesh.anchor = TextAnchor.MiddleLeft;
       textMesh.alignment = TextAlignment.Left;
       textMesh.characterSize = 20;
       textMesh.lineSpacing = 1;
       
-      MeshRenderer renderer = gameObject.GetComponent<MeshRenderer>();
+      MeshRenderer renderer = trackLabel.GetComponent<MeshRenderer>();
       renderer.castShadows = true;
       renderer.receiveShadows = true;
       renderer.material = textMesh.font.material;
       renderer.material.color = Color.white;
 
-      m_tracksList.Add(gameObject);
+      m_tracksList.Add(trackLabel);
     }
   }
 
